@@ -206,7 +206,7 @@ public class LevelManager : MonoBehaviour
 		minutes = Mathf.FloorToInt(tempTime/6000);
 		seconds = Mathf.FloorToInt((tempTime%6000)/100);
 		float milliBest = (tempTime%100);
-		milliBest = milliBest/10;
+		milliBest = Mathf.FloorToInt(milliBest/10);
 
 		String displayTimeBest = String.Format("{0:0}:{1:00}.{2:0}", minutes,seconds,milliBest);
 		String displayTimeMinBest = String.Format("{0:0}", minutes);
@@ -216,7 +216,7 @@ public class LevelManager : MonoBehaviour
 		levelTime *= 100F;
 		minutes = (int)(levelTime/6000);
 		seconds = (int)((levelTime%6000)/100);
-		float milli = ((levelTime%100)/10);
+		float milli = Mathf.FloorToInt((levelTime%100)/10);
 		displayTime = String.Format("{0:0}:{1:00}.{2:0}",minutes,seconds,milli);
 		displayTimeMin = string.Format("{0:0}",minutes);
 		displayTimeSec = string.Format("{0:00}",seconds);

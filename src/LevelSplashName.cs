@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using UnityEngine;
 using Boo.Lang.Runtime;
 [System.Serializable]
@@ -6,10 +7,13 @@ public class LevelSplashName : MonoBehaviour
 {
 	public TextMesh GUItext;
 
-	public virtual void Start()
+	public virtual IEnumerator Start()
 	{
-		// Shows the name the level select door stored before loading this splash.
+		// Shows the name the level select door stored before loading this splash, then loads the
+		// level it set after 2 seconds.
 		GUItext.text = LevelLoadDoor.LevelToLoadName;
+		yield return new WaitForSeconds(2);
+		Application.LoadLevel(LevelLoadDoor.currentLevel);
 	}
 	public virtual void Main()
 	{
