@@ -55,32 +55,23 @@ public class LevelTests : SceneTest
 		Assert.False(PlayerControl.Halfway);
 	}
 
-	[Fact]
-	public void LevelTimeKeepsTheLowerTimeAsBestWithTenthsFloored()
+	[Theory]
+	[InlineData(false, 83.96F, 90.96F, "1:30.9", "1:23.9", 173)]
+	[InlineData(true, 83.4F, 50F, "0:50.0", "1:23.4", 20)]
+	public void LevelTimeKeepsTheBestTimeWithTenthsFloored(bool invaders, float first, float second, string display, string best, int totalTimePlayed)
 	{
-		PlayFor(83.96F);
-		Assert.Equal("1:23.9", PlayerPrefs.GetString("displayTime"));
-		PlayFor(90.5F);
-		Assert.Equal("1:30.5", PlayerPrefs.GetString("displayTime"));
-		Assert.Equal("1:23.9", PlayerPrefs.GetString("displayTimeBest"));
+		// Other levels keep the lower time played; Invaders keep the higher time left.
+		foreach(float time in new[] { first, second })
+		{
+			Timer.timeLeft = time;
+			PlayFor(invaders ? 10 : time, invaders);
+		}
+		Assert.Equal(display, PlayerPrefs.GetString("displayTime"));
+		Assert.Equal(best, PlayerPrefs.GetString("displayTimeBest"));
 		Assert.Equal("1", PlayerPrefs.GetString("displayTimeMinBest"));
 		Assert.Equal("23", PlayerPrefs.GetString("displayTimeSecBest"));
-		Assert.Equal(9050, PlayerPrefs.GetFloat("levelTime"), 2);
-		Assert.Equal(173, PlayerPrefs.GetInt("TotalTimePlayed"));
-	}
-
-	[Fact]
-	public void InvadersTimeIsTheTimeLeftAndTheHigherIsKept()
-	{
-		Timer.timeLeft = 83.4F;
-		PlayFor(10, invaders: true);
-		Timer.timeLeft = 50;
-		PlayFor(10, invaders: true);
-		Assert.Equal("0:50.0", PlayerPrefs.GetString("displayTime"));
-		Assert.Equal("50", PlayerPrefs.GetString("displayTimeSec"));
-		Assert.Equal("1:23.4", PlayerPrefs.GetString("displayTimeBest"));
-		Assert.Equal(5000, PlayerPrefs.GetFloat("levelTime"), 2);
-		Assert.Equal(20, PlayerPrefs.GetInt("TotalTimePlayed"));
+		Assert.Equal(second * 100, PlayerPrefs.GetFloat("levelTime"), 2);
+		Assert.Equal(totalTimePlayed, PlayerPrefs.GetInt("TotalTimePlayed"));
 	}
 
 	[Fact]
