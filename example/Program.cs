@@ -16,13 +16,17 @@ static class Program
 		OpenFeint.hasUserApprovedFeint = true;
 		Engine.Boot(Build, "Title");
 		Engine.Frame();
-		WalkThroughDoor();
+		Enter(trigger);
+		Enter(door);
 		Console.WriteLine("Saved: Continue " + PlayerPrefs.GetInt("Continue") + ", WorldMap " + PlayerPrefs.GetInt("WorldMap") + ", Level1-1 " + PlayerPrefs.GetInt("Level1-1"));
+		RunUntilLoaded();
 		Engine.Frame();
-		WalkThroughDoor();
+		Enter(trigger);
+		Enter(door);
+		RunUntilLoaded();
 		Engine.Frame();
 		Console.WriteLine("Shows: " + splashText.text);
-		RunUntil(() => Application.loadedLevelName != "LevelSplash");
+		RunUntilLoaded();
 		Engine.Frame();
 		Console.WriteLine("Energy " + LevelManager.LevelEnergy + ", gears " + LevelManager.LevelGears + ", enemies " + LevelManager.LevelEnemies);
 		// What the player, the countdown and the enemies count while the level is played.
@@ -33,10 +37,11 @@ static class Program
 		StartGame.PlayerTotalTries = 2;
 		Timer.timeLeft = 40;
 		RunUntil(() => Time.time > 3);
-		trigger.SendMessage("OnTriggerEnter");
+		Enter(trigger);
 		Console.WriteLine("Player shows: " + LevelManager.player.guiText.text);
-		WalkThroughDoor();
+		Enter(door);
 		Console.WriteLine("Time left " + PlayerPrefs.GetString("displayTime") + ", best " + PlayerPrefs.GetString("displayTimeBest") + ", Level1-2 " + PlayerPrefs.GetInt("Level1-2"));
+		RunUntilLoaded();
 		RunUntil(() => endScreen.NextButton.renderer.enabled && endScreen.RetryButton.renderer.enabled);
 		Console.WriteLine("Next and Retry visible; level score " + Text(endScreen.guiLevelPoints) + ", total " + Text(endScreen.guiTotalPoints) + ", coins " + PlayerPrefs.GetInt("PlayerCoins") + ", medal " + PlayerPrefs.GetInt("Level1-1"));
 		Console.WriteLine(GameObject.Find("Tries").guiText.text + "; " + GameObject.Find("TotalScore").guiText.text);
@@ -47,13 +52,13 @@ static class Program
 	}
 
 	/// <summary>
-	/// The player walks into the door's trigger, then into the door, and the level it loads comes.
+	/// The player walks into a trigger or a door.
 	/// </summary>
-	static void WalkThroughDoor()
+	static void Enter(GameObject triggerOrDoor) => triggerOrDoor.SendMessage("OnTriggerEnter");
+
+	static void RunUntilLoaded()
 	{
 		string level = Application.loadedLevelName;
-		trigger.SendMessage("OnTriggerEnter");
-		door.SendMessage("OnTriggerEnter");
 		RunUntil(() => Application.loadedLevelName != level);
 	}
 
