@@ -128,8 +128,6 @@ namespace UnityEngine
 			get => materials[0];
 			set => materials[0] = value;
 		}
-
-		public Material[] sharedMaterials => materials;
 	}
 
 	public class Material : Object
