@@ -86,14 +86,14 @@ public class LevelEnd_ScorePark : MonoBehaviour
  
 	public virtual void Awake()
 	{
-		guiPointsTextMesh = (TextMesh)((Component)guiPoints).GetComponent(typeof(TextMesh));
-		guiTimeMinTextMesh = (TextMesh)((Component)guiTimeMin).GetComponent(typeof(TextMesh));
-		guiTimeSecTextMesh = (TextMesh)((Component)guiTimeSec).GetComponent(typeof(TextMesh));
-		guiLevelPointsTextMesh = (TextMesh)((Component)guiLevelPoints).GetComponent(typeof(TextMesh));
-		guiTotalPointsTextMesh = (TextMesh)((Component)guiTotalPoints).GetComponent(typeof(TextMesh));
-		guiTimeMinTextMeshBest = (TextMesh)((Component)guiTimeMinBest).GetComponent(typeof(TextMesh));
-		guiTimeSecTextMeshBest = (TextMesh)((Component)guiTimeSecBest).GetComponent(typeof(TextMesh));
-		guiLevelPointsTextMeshBest = (TextMesh)((Component)guiLevelPointsBest).GetComponent(typeof(TextMesh));
+		guiPointsTextMesh = (TextMesh)guiPoints.GetComponent(typeof(TextMesh));
+		guiTimeMinTextMesh = (TextMesh)guiTimeMin.GetComponent(typeof(TextMesh));
+		guiTimeSecTextMesh = (TextMesh)guiTimeSec.GetComponent(typeof(TextMesh));
+		guiLevelPointsTextMesh = (TextMesh)guiLevelPoints.GetComponent(typeof(TextMesh));
+		guiTotalPointsTextMesh = (TextMesh)guiTotalPoints.GetComponent(typeof(TextMesh));
+		guiTimeMinTextMeshBest = (TextMesh)guiTimeMinBest.GetComponent(typeof(TextMesh));
+		guiTimeSecTextMeshBest = (TextMesh)guiTimeSecBest.GetComponent(typeof(TextMesh));
+		guiLevelPointsTextMeshBest = (TextMesh)guiLevelPointsBest.GetComponent(typeof(TextMesh));
 		SubmitButton.active = false;
 		LeaderBoardButton.active = false;
 		SubmitText.active = false;

@@ -99,7 +99,7 @@ public class LevelLoadDoor : MonoBehaviour
 					if(LevelToLoad == "LevelSelect_W")
 					{
 						// Appends the saved world number, e.g. WorldMap 2 gives "LevelSelect_W2".
-						LevelToLoad = RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, LevelToLoad), (int)PlayerPrefs.GetInt("WorldMap"));
+						LevelToLoad = RuntimeServices.op_Addition(LevelToLoad, PlayerPrefs.GetInt("WorldMap"));
 					}
 					// End screens key medals on this static, so it must be set before the load.
 					currentLevel = LevelToLoad;

@@ -11,17 +11,17 @@ public class LevelLoadDoorTrigger : MonoBehaviour
 	{
 		// The parent must carry the door script. Entering the trigger opens the door and leaving
 		// it closes the door.
-		LoadDoor = ((Component)this).transform.parent;
+		LoadDoor = transform.parent;
 	}
 
 	public virtual void OnTriggerEnter()
 	{
-		((Component)LoadDoor).SendMessage("OpenDoor");
+		LoadDoor.SendMessage("OpenDoor");
 	}
 
 	public virtual void OnTriggerExit()
 	{
-		((Component)LoadDoor).SendMessage("CloseDoor");
+		LoadDoor.SendMessage("CloseDoor");
 	}
 	public virtual void Main()
 	{

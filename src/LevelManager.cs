@@ -70,19 +70,19 @@ public class LevelManager : MonoBehaviour
 		GameObject[] pickUps = GameObject.FindGameObjectsWithTag("PickUp");
 		for(int pickUpCount = pickUps.Length; i < pickUpCount; i++)
 		{
-			if(((UnityEngine.Object)pickUps[i]).name == "PickUp")
+			if(pickUps[i].name == "PickUp")
 			{
 				LevelEnergy = LevelEnergy + 1;
 			}
-			if(((UnityEngine.Object)pickUps[i]).name == "EnergyBall")
+			if(pickUps[i].name == "EnergyBall")
 			{
 				LevelEnergy = LevelEnergy + 1;
 			}
-			if(((UnityEngine.Object)pickUps[i]).name == "PickUpGear")
+			if(pickUps[i].name == "PickUpGear")
 			{
 				LevelGears = LevelGears + 1;
 			}
-			if(((UnityEngine.Object)pickUps[i]).name == "Gear")
+			if(pickUps[i].name == "Gear")
 			{
 				LevelGears = LevelGears + 1;
 			}
