@@ -174,8 +174,7 @@ public class LevelManager : MonoBehaviour
 	public virtual void CalculateTime()
 	{
 		levelTime += (Time.time-startTime);				
-		float temp = (levelTime + PlayerPrefs.GetInt("TotalTimePlayed"));
-		PlayerPrefs.SetInt("TotalTimePlayed", (int)temp);
+		PlayerPrefs.SetInt("TotalTimePlayed", (int)(levelTime + PlayerPrefs.GetInt("TotalTimePlayed")));
 
 		if(Invaders)
 		{
@@ -199,16 +198,16 @@ public class LevelManager : MonoBehaviour
 		{
 			PlayerPrefs.SetFloat(LevelPrefsName, levelTime);
 		}
-		float tempTime = PlayerPrefs.GetFloat(LevelPrefsName);
+		float bestTime = PlayerPrefs.GetFloat(LevelPrefsName);
 		// Times are turned into hundredths: 83.4 s becomes 8340, which gives 1 minute, 23 seconds
 		// and tenths 4, shown as "1:23.4".
-		tempTime *= 100;
-		minutes = Mathf.FloorToInt(tempTime/6000);
-		seconds = Mathf.FloorToInt((tempTime%6000)/100);
-		float milliBest = (tempTime%100);
-		milliBest = Mathf.FloorToInt(milliBest/10);
+		bestTime *= 100;
+		minutes = Mathf.FloorToInt(bestTime/6000);
+		seconds = Mathf.FloorToInt((bestTime%6000)/100);
+		float tenthsBest = (bestTime%100);
+		tenthsBest = Mathf.FloorToInt(tenthsBest/10);
 
-		String displayTimeBest = String.Format("{0:0}:{1:00}.{2:0}", minutes,seconds,milliBest);
+		String displayTimeBest = String.Format("{0:0}:{1:00}.{2:0}", minutes,seconds,tenthsBest);
 		String displayTimeMinBest = String.Format("{0:0}", minutes);
 		String displayTimeSecBest = String.Format("{0:00}", seconds);
 
@@ -216,8 +215,8 @@ public class LevelManager : MonoBehaviour
 		levelTime *= 100F;
 		minutes = (int)(levelTime/6000);
 		seconds = (int)((levelTime%6000)/100);
-		float milli = Mathf.FloorToInt((levelTime%100)/10);
-		displayTime = String.Format("{0:0}:{1:00}.{2:0}",minutes,seconds,milli);
+		float tenths = Mathf.FloorToInt((levelTime%100)/10);
+		displayTime = String.Format("{0:0}:{1:00}.{2:0}",minutes,seconds,tenths);
 		displayTimeMin = string.Format("{0:0}",minutes);
 		displayTimeSec = string.Format("{0:00}",seconds);
 
