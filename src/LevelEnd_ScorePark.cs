@@ -115,7 +115,7 @@ public class LevelEnd_ScorePark : MonoBehaviour
 			guiTimeSecTextMeshBest.text = PlayerPrefs.GetString("displayTimeSecBest");
 			// levelTime is saved in hundredths of a second, so 10 s left is 1000 and scores 30000.
 			int timeBonus = (int)(30*PlayerPrefs.GetFloat("levelTime"));
-			this.levelScore = timeBonus;
+			levelScore = timeBonus;
 		}
 		if(Rings)
 		{
@@ -183,7 +183,7 @@ public class LevelEnd_ScorePark : MonoBehaviour
 				// once. The exact score is written when counting ends.
 				if(ScoreTally <= levelScore)
 				{
-					if(!(Time.time <= ScoreTallyUpdate))
+					if(Time.time > ScoreTallyUpdate)
 					{
 						ScoreTallyUpdate = Time.time + TallyRate;
 						ScoreTally = ScoreTally + 500;
@@ -241,7 +241,7 @@ public class LevelEnd_ScorePark : MonoBehaviour
 				// Same overshoot rule as the level count, in steps of 1000.
 				if(TotalTally <= newPlayerScore)
 				{
-					if(!(Time.time <= TotalTallyUpdate))
+					if(Time.time > TotalTallyUpdate)
 					{
 						TotalTallyUpdate = Time.time + TallyRate;
 						TotalTally = TotalTally + 1000;
@@ -328,30 +328,30 @@ public class LevelEnd_ScorePark : MonoBehaviour
 	{
 		int AchievementPoints = 0;
 		int LevelPrefsPoints = 0;
-		string loopString = null;
+		string levelKey = null;
 		// Keys look like "Level0-1", and a missing key reads as 0.
 		for(int a = 0; a < 3; a++)
 		{
-			loopString = RuntimeServices.op_Addition(RuntimeServices.op_Addition("Level0-", a + 1), string.Empty);
-			LevelPrefsPoints = PlayerPrefs.GetInt(loopString);
+			levelKey = RuntimeServices.op_Addition("Level0-", a + 1);
+			LevelPrefsPoints = PlayerPrefs.GetInt(levelKey);
 			AchievementPoints = AchievementPoints + LevelPrefsPoints;
 		}
 		for(int a = 0; a < 10; a++)
 		{
-			loopString = RuntimeServices.op_Addition(RuntimeServices.op_Addition("Level1-", a + 1), string.Empty);
-			LevelPrefsPoints = PlayerPrefs.GetInt(loopString);
+			levelKey = RuntimeServices.op_Addition("Level1-", a + 1);
+			LevelPrefsPoints = PlayerPrefs.GetInt(levelKey);
 			AchievementPoints = AchievementPoints + LevelPrefsPoints;
 		}
 		for(int a = 0; a < 10; a++)
 		{
-			loopString = RuntimeServices.op_Addition(RuntimeServices.op_Addition("Level2-", a + 1), string.Empty);
-			LevelPrefsPoints = PlayerPrefs.GetInt(loopString);
+			levelKey = RuntimeServices.op_Addition("Level2-", a + 1);
+			LevelPrefsPoints = PlayerPrefs.GetInt(levelKey);
 			AchievementPoints = AchievementPoints + LevelPrefsPoints;
 		}
 		for(int a = 0; a < 10; a++)
 		{
-			loopString = RuntimeServices.op_Addition(RuntimeServices.op_Addition("Level3-", a + 1), string.Empty);
-			LevelPrefsPoints = PlayerPrefs.GetInt(loopString);
+			levelKey = RuntimeServices.op_Addition("Level3-", a + 1);
+			LevelPrefsPoints = PlayerPrefs.GetInt(levelKey);
 			AchievementPoints = AchievementPoints + LevelPrefsPoints;
 		}
 		if(AchievementPoints == 132)
