@@ -293,8 +293,6 @@ public class LevelEnd_ScorePark : MonoBehaviour
 				}
 				NextButton.SendMessage("MakeVisible");
 				RetryButton.SendMessage("MakeVisible");
-				NextButton.SendMessage("MakeVisible");
-				RetryButton.SendMessage("MakeVisible");
 				// The leaderboard buttons and achievements appear only on iPhone, after the player
 				// has approved OpenFeint.
 				if(Application.platform == RuntimePlatform.IPhonePlayer && OpenFeint.hasUserApprovedFeint)
