@@ -6,10 +6,6 @@ public class TutorialScreen : UnityEngine.MonoBehaviour {
 	/// Static, so every instance shares one page index.
 	/// </summary>
 	public static int ScreenPosition;
-	public TutorialScreen() {
-	}
-	static TutorialScreen() {
-	}
 	public virtual void Awake() => ScreenPosition = 0;
 	public virtual void Update() {
 		int page = ScreenPosition;
