@@ -153,13 +153,14 @@ namespace UnityEngine
 	public class AudioSource : Component
 	{
 		public bool isPlaying;
-		public AudioClip lastOneShot;
 
 		public void Play() => isPlaying = true;
 
 		public void Stop() => isPlaying = false;
 
-		public void PlayOneShot(AudioClip clip) => lastOneShot = clip;
+		public void PlayOneShot(AudioClip clip)
+		{
+		}
 	}
 
 	public class AudioClip : Object
